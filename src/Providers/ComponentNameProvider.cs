@@ -16,12 +16,12 @@ namespace Framework.Logging.Providers
     {
         /// <summary>
         /// The result always starts with the configured name and a dash when one is set, otherwise
-        /// with nothing. For example, a client named "Orders" running in "app.exe" gives
-        /// "Orders-app.exe".
+        /// with nothing. For example, a client named "Orders" running in "app.exe" on "web01" gives
+        /// "Orders-web01(app.exe)".
         /// </summary>
         internal static string GetComponentName()
         {
-            var initialComponentName = string.IsNullOrWhiteSpace(LoggingSettingCache.ComponentName) ? string.Empty : LoggingSettingCache.ComponentName.AppendItems("-");
+            var initialComponentName = string.IsNullOrWhiteSpace(LoggingSettings.ComponentName) ? string.Empty : LoggingSettings.ComponentName.AppendItems("-");
             var uriComponentName = initialComponentName.AppendItems(EnvironmentProvider.CachedExecutingProcess);
 
             if (!LoggingSettingCache.IsService)

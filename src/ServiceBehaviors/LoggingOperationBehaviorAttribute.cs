@@ -113,7 +113,7 @@ namespace Framework.Logging.ServiceBehaviors
             // debug logging is on and a target calls the lambda.
             Logger.Log(
                 LogLevel.Debug,
-                LoggerMonitoringEventType.BeginInvoke,
+                LoggerMonitoringEventType.BeginMethod,
                 () => new[]
                 {
                     LoggerMonitoringArtifactType.MethodScope.ToArtifact(this.Method),
@@ -129,7 +129,7 @@ namespace Framework.Logging.ServiceBehaviors
         {
             Logger.Log(
                 LogLevel.Debug,
-                LoggerMonitoringEventType.EndInvoke,
+                LoggerMonitoringEventType.EndMethod,
                 () => new[]
                 {
                     LoggerMonitoringArtifactType.MethodScope.ToArtifact(this.Method),
