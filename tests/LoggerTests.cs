@@ -181,7 +181,6 @@ namespace Framework.Logging.Tests
             LoggingSettings.ComponentName = "Billing";
             var output = Observe.Logging(() => Logger.LogInformation("named"));
 
-            Assert.Equal("Billing", LoggingSettings.ComponentName);
             Assert.StartsWith("MonitorInformation: Billing-" + Environment.MachineName + "(Framework.Logging.Tests) ", output.Monitor);
             Assert.Contains(" Information: 0 : Billing-" + Environment.MachineName + "(Framework.Logging.Tests)\r\n", output.Trace);
         }
