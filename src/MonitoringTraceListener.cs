@@ -4,6 +4,12 @@ namespace Framework.Logging
 {
     public class MonitoringTraceListener : TextWriterTraceListener
     {
+        /// <summary>
+        /// Set while the base listener writes a trace event, so that its lines are not forwarded
+        /// again as debug logs.
+        /// </summary>
+        private bool writingTraceEvent;
+
         public MonitoringTraceListener()
         {
         }
@@ -15,11 +21,16 @@ namespace Framework.Logging
 
         /// <summary>
         /// Every plain WriteLine is forwarded as a debug log before the base writer gets it, so the
-        /// text reaches both the logger and the listener's writer.
+        /// text reaches both the logger and the listener's writer. The lines of a trace event are
+        /// written by the base listener only.
         /// </summary>
         public override void WriteLine(string message)
         {
-            Logger.LogDebug(message);
+            if (!this.writingTraceEvent)
+            {
+                Logger.LogDebug(message);
+            }
+
             base.WriteLine(message);
         }
 
@@ -40,7 +51,16 @@ namespace Framework.Logging
                     break;
             }
 
-            base.TraceEvent(eventCache, source, eventType, id, message);
+            this.writingTraceEvent = true;
+
+            try
+            {
+                base.TraceEvent(eventCache, source, eventType, id, message);
+            }
+            finally
+            {
+                this.writingTraceEvent = false;
+            }
         }
 
         public override void TraceEvent(TraceEventCache eventCache, string source, TraceEventType eventType, int id, string format, params object[] args)

@@ -207,7 +207,8 @@ namespace Framework.Logging.Tests
             Assert.Contains("MonitorWarning: " + Name + " Warning(16000) | Message(1)=slow 3", lines);
             Assert.Contains("MonitorInformation: " + Name + " Information(8000) | Message(1)=started", lines);
             Assert.Contains("MonitorDebug: " + Name + " Debugging(1) | Message(1)=plain", lines);
-            Assert.DoesNotContain(lines, line => line.Contains("=ignored") && !line.StartsWith("MonitorDebug"));
+            Assert.DoesNotContain(lines, line => line.Contains("=ignored"));
+            Assert.Equal(4, lines.Length);
         }
 
         [Fact]

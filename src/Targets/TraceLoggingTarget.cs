@@ -60,8 +60,8 @@ namespace Framework.Logging.Targets
             // build out the context artifacts
             var contextArtifactCollection = constructContextArtifacts().ToJoinedString(Delimiter);
             
-            // There is no delimiter between the two artifact collections, so the last logic
-            // artifact runs straight into the first context artifact.
+            // Each joined artifact ends with the delimiter, so the first context artifact starts
+            // on a line of its own.
             var loggedText = LoggingSettingCache.ComponentName.AppendItems(Delimiter, "LogLevel: ", logLevel, Delimiter, "EventType: ", eventType, Delimiter, 
                 logicArtifactCollection, contextArtifactCollection);
 
