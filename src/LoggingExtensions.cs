@@ -2,6 +2,7 @@ namespace Framework.Logging
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.ServiceModel;
     using System.ServiceModel.Channels;
     using System.ServiceModel.Dispatcher;
@@ -10,6 +11,7 @@ namespace Framework.Logging
     
     using Framework.Configuration;
     using Framework.Extensions;
+    using Framework.Monitoring.Client.V2;
     using Framework.ServiceBehaviors;
     using Framework.ServiceBehaviors.Adapters;
     
@@ -62,7 +64,7 @@ namespace Framework.Logging
             // The name is looked up again only when NeedsUpdate reports the cached value as stale.
             if (NeedsUpdate(LoggingSettingCache.ComponentName))
             {
-                LoggingSettingCache.ComponentName = global::Framework.Logging.Providers.ComponentNameProvider.GetComponentName();
+                LoggingSettingCache.ComponentName = Providers.ComponentNameProvider.GetComponentName();
             }
         }
 
@@ -309,11 +311,11 @@ namespace Framework.Logging
         /// <param name="artifacts">The correlation tracking artifacts.</param>
         /// <param name="eventType">Type of the event.</param>
         /// <returns>A list of client artifacts..</returns>
-        internal static List<Framework.Monitoring.Client.V2.ClientArtifact> ToClientArtifacts<TArtifactType, TEventType>(
+        internal static List<ClientArtifact> ToClientArtifacts<TArtifactType, TEventType>(
             this List<Artifact<TArtifactType>> artifacts, 
             TEventType eventType)
         {
-            var clientArtifacts = new List<Framework.Monitoring.Client.V2.ClientArtifact>();
+            var clientArtifacts = new List<ClientArtifact>();
 
             // Null entries are skipped, so the result can be shorter than the input.
             for (int i = 0; i < artifacts.Count; i++)
@@ -325,7 +327,7 @@ namespace Framework.Logging
                     // Id is the enum's numeric value passed through Convert.ToInt16, so a value
                     // outside the Int16 range throws OverflowException; Type keeps the enum name.
                     clientArtifacts.Add(
-                        new Framework.Monitoring.Client.V2.ClientArtifact
+                        new ClientArtifact
                         {
                             Id = Convert.ToInt16(artifact.ArtifactType),
                             Value = string.Format("{0}", artifact.Value ?? "(null)"),
@@ -368,11 +370,11 @@ namespace Framework.Logging
         /// <param name="message">The message.</param>
         /// <param name="args">The args.</param>
         /// <returns>An artifact representing the message.</returns>
-        internal static Framework.Monitoring.Client.V2.ClientArtifact ToClientArtifact(this string message, params object[] args)
+        internal static ClientArtifact ToClientArtifact(this string message, params object[] args)
         {
             var formattedMessage = message.GetFormattedString(args);
             // The id is the numeric value of ApplicationArtifactType.Message cast to short.
-            var result = new Framework.Monitoring.Client.V2.ClientArtifact((short)ApplicationArtifactType.Message, formattedMessage, ApplicationArtifactType.Message.ToString());
+            var result = new ClientArtifact((short)ApplicationArtifactType.Message, formattedMessage, ApplicationArtifactType.Message.ToString());
 
             return result;
         }
@@ -425,7 +427,7 @@ namespace Framework.Logging
         {
             // A List argument is changed in place and returned; any other sequence is copied
             // first, so the source stays unchanged.
-            var list = enumerable as List<T> ?? System.Linq.Enumerable.ToList(enumerable);
+            var list = enumerable as List<T> ?? enumerable.ToList();
             list.AddRange(items);
             return list;
         }

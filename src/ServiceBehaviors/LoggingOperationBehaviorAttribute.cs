@@ -3,6 +3,7 @@ namespace Framework.Logging.ServiceBehaviors
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Reflection;
     using System.ServiceModel;
     using System.ServiceModel.Description;
     using System.ServiceModel.Dispatcher;
@@ -61,7 +62,7 @@ namespace Framework.Logging.ServiceBehaviors
         /// <summary>
         /// Gets or sets the method.
         /// </summary>
-        private System.Reflection.MethodBase Method { get; set; }
+        private MethodBase Method { get; set; }
 
         #endregion
 
@@ -192,11 +193,11 @@ namespace Framework.Logging.ServiceBehaviors
             List<string> result = new List<string>();
 
             // Inputs are matched to the parameters by position.
-            System.Reflection.ParameterInfo[] parameters = Method.GetParameters();
+            ParameterInfo[] parameters = Method.GetParameters();
 
             for (int i = 0; i < inputs.Length; i++)
             {
-                System.Reflection.ParameterInfo parameter = parameters[i];
+                ParameterInfo parameter = parameters[i];
                 object value = inputs[i];
 
                 result.Add(FormatParameter(parameter, value));
@@ -211,7 +212,7 @@ namespace Framework.Logging.ServiceBehaviors
         /// <param name="parameter">The parameter.</param>
         /// <param name="value">The value.</param>
         /// <returns>A string.</returns>
-        internal static string FormatParameter(System.Reflection.ParameterInfo parameter, object value)
+        internal static string FormatParameter(ParameterInfo parameter, object value)
         {
             StringBuilder parameterBuilder = new StringBuilder();
             parameterBuilder.Append(parameter.Name);

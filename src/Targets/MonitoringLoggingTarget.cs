@@ -25,7 +25,7 @@ namespace Framework.Logging.Targets
             var artifacts = contextArtifacts.ToClientArtifacts(eventType).ToArray();
 
             // use the event type as a part of the constructor
-            short eventTypeId = System.Convert.ToInt16(eventType);
+            short eventTypeId = Convert.ToInt16(eventType);
             // Convert.ToInt16 throws OverflowException for an event value outside the short range,
             // so event types must fit in 16 bits; ApplicationEventType keeps every value at or
             // below short.MaxValue.
@@ -61,7 +61,7 @@ namespace Framework.Logging.Targets
             var artifacts = logMessageArtifact.AppendList(contextArtifacts).ToArray();
 
             // use the event type as a part of the constructor
-            short eventTypeId = System.Convert.ToInt16(eventType);
+            short eventTypeId = Convert.ToInt16(eventType);
             // The message artifact is placed ahead of the context artifacts in the sent array.
             var eventTypeName = eventType.ToString();
 
@@ -97,7 +97,7 @@ namespace Framework.Logging.Targets
             var artifacts = logicArtifacts.AppendList(contextArtifacts).ToArray();
 
             // use the event type as a part of the constructor
-            short eventTypeId = System.Convert.ToInt16(eventType);
+            short eventTypeId = Convert.ToInt16(eventType);
             var eventTypeName = eventType.ToString();
 
             var clientEvent = new ClientEvent
