@@ -177,7 +177,7 @@ namespace Framework.Logging
 
                 // Guid.Empty means the transaction was never promoted to a distributed one, so it
                 // is not logged.
-                if (transactionInformation.DistributedIdentifier != default(Guid) && transactionInformation.DistributedIdentifier != Guid.Empty)
+                if (transactionInformation.DistributedIdentifier != Guid.Empty)
                 {
                     artifactsRelatedToTheEvent.Add(ApplicationArtifactType.TransactionDistributedIdentifier.ToArtifact(transactionInformation.DistributedIdentifier));
                 }
@@ -374,9 +374,7 @@ namespace Framework.Logging
         {
             var formattedMessage = message.GetFormattedString(args);
             // The id is the numeric value of ApplicationArtifactType.Message cast to short.
-            var result = new ClientArtifact((short)ApplicationArtifactType.Message, formattedMessage, ApplicationArtifactType.Message.ToString());
-
-            return result;
+            return new ClientArtifact((short)ApplicationArtifactType.Message, formattedMessage, ApplicationArtifactType.Message.ToString());
         }
 
         /// <summary>

@@ -88,29 +88,13 @@ namespace Framework.Logging.Targets
             {
                 case LogLevel.Information:
                 case LogLevel.PubSub:
-                    TraceFunction informationFunction = str =>
-                    {
-                        Trace.TraceInformation(str);
-                    };
-                    return informationFunction;
+                    return str => Trace.TraceInformation(str);
                 case LogLevel.Warning:
-                    TraceFunction warningFunction = str =>
-                    {
-                        Trace.TraceWarning(str);
-                    };
-                    return warningFunction;
+                    return str => Trace.TraceWarning(str);
                 case LogLevel.Error:
-                    TraceFunction errorFunction = str =>
-                    {
-                        Trace.TraceError(str);
-                    };
-                    return errorFunction;
+                    return str => Trace.TraceError(str);
                 default:
-                    TraceFunction debuggingFunction = str =>
-                    {
-                        Trace.WriteLine(str);
-                    };
-                    return debuggingFunction;
+                    return str => Trace.WriteLine(str);
             }
         }
     }
