@@ -9,7 +9,7 @@ namespace Framework.Logging
 
     public static class Logger
     {
-        #region Public Static Methods
+        #region Delegates
 
         public delegate string ToDisplayString<in T>(T item);
 

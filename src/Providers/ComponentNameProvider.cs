@@ -22,11 +22,11 @@ namespace Framework.Logging.Providers
         internal static string GetComponentName()
         {
             var initialComponentName = string.IsNullOrWhiteSpace(LoggingSettings.ComponentName) ? string.Empty : LoggingSettings.ComponentName.AppendItems("-");
-            var uriComponentName = initialComponentName.AppendItems(EnvironmentProvider.CachedExecutingProcess);
+            var clientComponentName = initialComponentName.AppendItems(EnvironmentProvider.CachedExecutingProcess);
 
             if (!LoggingSettingCache.IsService)
             {
-                return uriComponentName;
+                return clientComponentName;
             }
 
             // A service with no known endpoint falls back to the client-style name.
@@ -34,7 +34,7 @@ namespace Framework.Logging.Providers
 
             if(address == null)
             {
-                return uriComponentName;
+                return clientComponentName;
             }
 
             return initialComponentName.AppendItems(GetEndpointAddressWithMachine(address));

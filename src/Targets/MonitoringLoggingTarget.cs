@@ -57,12 +57,11 @@ namespace Framework.Logging.Targets
             // build out contextArtifacts
             var contextArtifacts = constructContextArtifacts().ToClientArtifacts(eventType);
 
-            // append the list
+            // append the list; the message artifact is placed ahead of the context artifacts
             var artifacts = logMessageArtifact.AppendList(contextArtifacts).ToArray();
 
             // use the event type as a part of the constructor
             short eventTypeId = Convert.ToInt16(eventType);
-            // The message artifact is placed ahead of the context artifacts in the sent array.
             var eventTypeName = eventType.ToString();
 
             var clientEvent = new ClientEvent
